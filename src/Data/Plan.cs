@@ -354,14 +354,13 @@ namespace Think.ProblemSolver.Client.Data
                     break;
 
                 case PlanStrategy.MinimalZeroFeatureChange:
-                    // Assigned 150000 and then reset to 0 further down this case, so the branch
-                    // ends with FeatureZeroPenality at 0 and only FeatureZeroMagnitude at 250.
+                    // Weights zero-feature changes (150000, magnitude 250) and zeroes the time
+                    // and amount magnifiers.
                     FeatureZeroPenality = 150000f;
                     FeatureZeroMagnitude = 250f;
                     LessThenOptimalAmountMagnifier = 0;
                     OverAllItemTimePenalityMagnifier = 0;
                     JobEndTimePenalityMagnifier = 0;
-                    FeatureZeroPenality = 0;
                     break;
 
                 case PlanStrategy.AlignToPriority:
