@@ -38,8 +38,8 @@ namespace Think.ProblemSolver.Client.Data
         public ResourceConfiguration[]? Resources { get; set; }
 
         /// <summary>
-        /// Defaults to 1000; 43 defaults to 5000. The names suggest a solve stops after that many
-        /// valid or considered results, which the Stats counters report.
+        /// Defaults to 1000; BreakCalculationWhenConsidered defaults to 5000. The names suggest a
+        /// solve stops after that many valid or considered results, which the Stats counters report.
         /// </summary>
         [DataMember]
         public long BreakCalculationWhenConsideredValid { get; set; } = 1000;
